@@ -114,9 +114,8 @@ public class Actor
     public Actor(ActorAsset asset, Vector3 spawnPosition, Gender gender, bool isBaby = false, bool isEgg = false)
     {
         this.asset = asset;
-        // Shares the asset's Stats instance, so AddTrait/RemoveTrait below change the stats of
-        // every actor built from the same asset.
-        stats = asset.stats;
+        // Each actor gets its own copy, so AddTrait/RemoveTrait below change only this actor.
+        stats = asset.stats.Clone();
         actorName = NameGenerator.Generate(AssetManager.Instance.names.FirstOrDefault(n=>n.id == asset.nametemplateid));
         position = spawnPosition;
         IsEgg = isEgg;

@@ -112,10 +112,9 @@ public class ActorView : MonoBehaviour
 
         Color c = GetSpeciesColor();
 
-        // Overwrites the hover highlight every frame, so the yellow highlight lasts only until the
-        // next UpdateView.
+        // The hover highlight stays while the pointer is on the actor.
         renderer.GetPropertyBlock(mpb);
-        mpb.SetColor(ColorProp, c);
+        mpb.SetColor(ColorProp, isHovering ? Color.yellow : c);
         renderer.SetPropertyBlock(mpb);
         // --- Flip sprite based on movement ---
         Vector3 delta = basePos - lastActorPos;

@@ -42,9 +42,8 @@ public class BlobBudding : AIBehavior
         Actor child = ActorManager.Instance.Spawn(
             actor.asset.id,
             spawnPos,
-            smallVariant: true,
-            cloneFrom: actor,
-            isBaby: true           
+            isBaby: true,
+            parent: actor
         );
 
         // Lust is reset so the next bud needs lust to reach 100 again.

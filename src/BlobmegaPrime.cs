@@ -76,7 +76,7 @@ public class BlobmegaPrime : AIBehavior
             };
         }
 
-        TreeInstance tree = TreeManager.Instance.FindNearestTree(actor, searchRadius: 4f);
+        TreeInstance tree = TreeManager.Instance.FindNearestTree(actor, detectionRange: 4f);
 
         if (tree != null)
         {
@@ -98,7 +98,7 @@ public class BlobmegaPrime : AIBehavior
                 tree.CellPosition,
                 (int)TREE_PUNCH_DAMAGE,
                 tree,
-                attacker: actor
+                actor: actor
             );
 
             // Destroying a tree clears hunger, stress and fear and lowers fatigue by 30, not below

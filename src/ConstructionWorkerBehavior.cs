@@ -101,8 +101,8 @@ public sealed class ConstructionWorkerBehavior : AIBehavior
             actor.inventory.Add(gold, 1500);
         }
 
-        // Only housing orders with a requester set "home", which ends CivBehavior for that actor.
-        if (order.requester != null && order.building.category == BuildingCategory.Housing)
+        // Only home orders with a requester set "home", which ends CivBehavior for that actor.
+        if (order.requester != null && order.building.category == BuildingCategory.Home)
         {
             order.requester.blackboard.Set("home", instance);
         }

@@ -1,0 +1,12 @@
+public enum AIIntentType
+{
+    None,
+    Wander,
+    Attack,
+    CutTree,
+    Sleep,
+    Eat,
+    Relax,
+    Talk,
+    Play
+}

@@ -1,0 +1,5 @@
+public enum ActorTraitCategory
+{
+    Body,
+    Mind
+}

@@ -1,0 +1,6 @@
+public enum BuildingCategory
+{
+    Home,
+    Production,
+    Military
+}

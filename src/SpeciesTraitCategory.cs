@@ -1,0 +1,6 @@
+public enum SpeciesTraitCategory
+{
+    Age,
+    Color,
+    Mind
+}
