@@ -79,6 +79,7 @@ namespace MapGen
 
             // One pixel per unit, so each pixel covers its cell, centred on the map.
             planetSprite.sprite = Sprite.Create(texture, new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f), 1f);
+            planetSprite.sprite.name = planetType;
             Vector3 center = tilemap.CellToWorld(Vector3Int.zero) + new Vector3(w / 2f, h / 2f, 0f);
             planetSprite.transform.position = new Vector3(center.x, center.y, planetSprite.transform.position.z);
 
