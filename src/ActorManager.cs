@@ -79,7 +79,8 @@ public class ActorManager : MonoBehaviour
         int start = tickIndex * batchSize;
         int end = Mathf.Min(start + batchSize, count);
 
-        for (int i = start; i < end; i++)
+        // Fusion removes blobs at once, so the list can shrink during this loop.
+        for (int i = start; i < end && i < _actors.Count; i++)
         {
             var actor = _actors[i];
             actor.Tick(dt * TICK_BATCHES);
