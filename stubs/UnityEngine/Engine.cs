@@ -60,7 +60,7 @@ namespace UnityEngine
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (rc.type != null && go.GetComponent(rc.type) == null) AddComponent(go, rc.type);
             // Unity allows one of each built-in component per object (colliders aside).
-            if (type.Assembly == typeof(Engine).Assembly && !typeof(Collider2D).IsAssignableFrom(type) && go.GetComponent(type) != null)
+            if (type.Assembly == typeof(Engine).Assembly && type != typeof(BoxCollider2D) && go.GetComponent(type) != null)
             {
                 Debug.LogError($"Can't add component '{type.Name}' to {go.name} because such a component is already added to the game object!");
                 return null;
@@ -224,7 +224,6 @@ namespace UnityEngine
             quitCalled = quitRequested = false;
             frame = 0;
             Time.time = 0f; Time.deltaTime = 0f;
-            EventSystems.EventSystem.current = null;
             Resources.cache.Clear();
             Input.Clear();
         }

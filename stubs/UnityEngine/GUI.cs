@@ -18,11 +18,11 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static void Label(string text, params GUILayoutOption[] options) => Engine.guiText.Add(text);
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => Engine.guiText.Add(text);
+        public static void Label(string text) => Engine.guiText.Add(text);
+        public static void Label(string text, GUIStyle style) => Engine.guiText.Add(text);
 
         // True on the frame the host clicked this label (the first button drawn with it).
-        public static bool Button(string text, params GUILayoutOption[] options)
+        public static bool Button(string text)
         {
             Engine.guiText.Add(text);
             if (Engine.clickedButton == null || Engine.clickedButton != text) return false;
@@ -31,9 +31,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class GUILayoutOption { }
-
-    public sealed class GUISkin : ScriptableObject
+    public sealed class GUISkin
     {
         public GUIStyle label { get; } = new GUIStyle();
     }

@@ -161,17 +161,15 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        internal float x { get; set; }
-        internal float y { get; set; }
-        public float width { get; set; }
-        public float height { get; set; }
+        public Rect(float x, float y, float width, float height) { this.width = width; this.height = height; }
+        public float width { get; }
+        public float height { get; }
     }
 
+    // No physics reads a mask.
     public struct LayerMask
     {
-        public int value { get; set; }
-        public static implicit operator LayerMask(int v) => new LayerMask { value = v };
+        public static implicit operator LayerMask(int value) => default;
     }
 
     public struct Color
@@ -209,6 +207,5 @@ namespace UnityEngine
                 default: return new Color(v, p, q);
             }
         }
-
     }
 }

@@ -55,9 +55,7 @@ namespace UnityEngine
         }
     }
 
-    public class ScriptableObject : Object { }
-
-    public enum HideFlags { None = 0, DontSave = 52 }
+    public enum HideFlags { DontSave = 52 }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
@@ -65,8 +63,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]

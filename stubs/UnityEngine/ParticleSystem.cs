@@ -4,11 +4,11 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum ParticleSystemSimulationSpace { Local, World }
-    public enum ParticleSystemScalingMode { Hierarchy, Local, Shape }
-    public enum ParticleSystemShapeType { Sphere = 0, Rectangle = 18 }
-    public enum ParticleSystemCollisionType { Planes, World }
-    public enum ParticleSystemCollisionMode { Collision3D, Collision2D }
-    public enum ParticleSystemCollisionQuality { High, Medium, Low }
+    public enum ParticleSystemScalingMode { Local = 1 }
+    public enum ParticleSystemShapeType { Rectangle = 18 }
+    public enum ParticleSystemCollisionType { World = 1 }
+    public enum ParticleSystemCollisionMode { Collision2D = 1 }
+    public enum ParticleSystemCollisionQuality { High }
 
     public sealed class ParticleSystemRenderer : Renderer { }
 
@@ -17,45 +17,30 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         internal readonly List<Particle> particles = new List<Particle>();
-        internal bool playing = true;
 
-        // Settings held for the modules (a module is a handle on its system, so settings stick).
-        bool loop = true, playOnAwake = true, prewarm, emissionEnabled = true, collisionEnabled, sizeEnabled, colorEnabled, noiseEnabled, velocityEnabled;
-        int maxParticles = 1000;
-        MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, gravityModifier = 0f, rateOverTime = 10f,
-            bounce = 1f, dampen = 0f, noiseStrength = 1f, noiseSizeAmount = 0f, velocityX = 0f, velocityY = 0f;
-        MinMaxGradient startColor = Color.white, lifetimeColor = Color.white;
-        ParticleSystemSimulationSpace simulationSpace;
-        ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
-        ParticleSystemCollisionType collisionType;
-        ParticleSystemCollisionMode collisionMode;
-        ParticleSystemCollisionQuality collisionQuality;
-        LayerMask collidesWith = -1;
-        ParticleSystemShapeType shapeType;
-        Vector3 shapeScale = Vector3.one;
-        float noiseFrequency = 0.5f;
+        // One module object per system, so `var main = ps.main; main.loop = true;` sticks.
+        public MainModule main { get; } = new MainModule();
+        public EmissionModule emission { get; } = new EmissionModule();
+        public CollisionModule collision { get; } = new CollisionModule();
+        public ShapeModule shape { get; } = new ShapeModule();
+        public SizeOverLifetimeModule sizeOverLifetime { get; } = new SizeOverLifetimeModule();
+        public ColorOverLifetimeModule colorOverLifetime { get; } = new ColorOverLifetimeModule();
+        public NoiseModule noise { get; } = new NoiseModule();
+        public VelocityOverLifetimeModule velocityOverLifetime { get; } = new VelocityOverLifetimeModule();
 
-        public MainModule main => new MainModule(this);
-        public EmissionModule emission => new EmissionModule(this);
-        public CollisionModule collision => new CollisionModule(this);
-        public ShapeModule shape => new ShapeModule(this);
-        public SizeOverLifetimeModule sizeOverLifetime => new SizeOverLifetimeModule(this);
-        public ColorOverLifetimeModule colorOverLifetime => new ColorOverLifetimeModule(this);
-        public NoiseModule noise => new NoiseModule(this);
-        public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
-
-        public void Play() => playing = true;
+        // A system plays from the start, and nothing stops it.
+        public void Play() { }
 
         // Settings not given in the parameters come from the main module.
         public void Emit(EmitParams emitParams, int count)
         {
-            for (int i = 0; i < count && particles.Count < maxParticles; i++)
+            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
                 particles.Add(new Particle
                 {
-                    position = emitParams.hasPosition ? emitParams.position : simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero,
+                    position = emitParams.hasPosition ? emitParams.position : main.simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero,
                     velocity = emitParams.hasVelocity ? emitParams.velocity : Vector3.zero,
-                    startSize = emitParams.hasSize ? emitParams.startSize : startSize.Sample(),
-                    startColor = emitParams.hasColor ? emitParams.startColor : startColor.color,
+                    startSize = emitParams.hasSize ? emitParams.startSize : main.startSize.Sample(),
+                    startColor = emitParams.hasColor ? emitParams.startColor : main.startColor.color,
                 });
         }
 
@@ -70,13 +55,12 @@ namespace UnityEngine
         public void SetParticles(Particle[] particles, int size)
         {
             this.particles.Clear();
-            int n = System.Math.Min(System.Math.Min(size, particles.Length), maxParticles);
+            int n = System.Math.Min(System.Math.Min(size, particles.Length), main.maxParticles);
             for (int i = 0; i < n; i++) this.particles.Add(particles[i]);
         }
 
         internal void Simulate(float dt)
         {
-            if (!playing) return;
             for (int i = 0; i < particles.Count; i++)
             {
                 var p = particles[i];
@@ -107,102 +91,77 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            public float constant, constantMin, constantMax;
-            readonly bool twoConstants;
-            public MinMaxCurve(float constant) { this.constant = constantMin = constantMax = constant; twoConstants = false; }
-            public MinMaxCurve(float min, float max) { constant = max; constantMin = min; constantMax = max; twoConstants = true; }
+            readonly float min, max;
+            readonly bool random;
+            public MinMaxCurve(float constant) { min = max = constant; random = false; }
+            public MinMaxCurve(float min, float max) { this.min = min; this.max = max; random = true; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-            internal float Sample() => twoConstants ? Random.Range(constantMin, constantMax) : constant;
+            internal float Sample() => random ? Random.Range(min, max) : max;
         }
 
+        // A gradient starts particles white.
         public struct MinMaxGradient
         {
-            public Color color;
-            public Gradient gradient;
-            public MinMaxGradient(Color color) { this.color = color; gradient = null; }
-            public MinMaxGradient(Gradient gradient) { color = Color.white; this.gradient = gradient; }
+            internal readonly Color color;
+            MinMaxGradient(Color color) { this.color = color; }
+            public MinMaxGradient(Gradient gradient) : this(Color.white) { }
             public static implicit operator MinMaxGradient(Color color) => new MinMaxGradient(color);
             public static implicit operator MinMaxGradient(Gradient gradient) => new MinMaxGradient(gradient);
         }
 
-        public struct MainModule
+        // The modules hold what is set on them (Unity's defaults first); only the main module's maxParticles,
+        // startSize, startColor and simulationSpace change what the system does.
+        public sealed class MainModule
         {
-            readonly ParticleSystem s;
-            internal MainModule(ParticleSystem s) { this.s = s; }
-            public bool loop { get => s.loop; set => s.loop = value; }
-            public bool playOnAwake { get => s.playOnAwake; set => s.playOnAwake = value; }
-            public bool prewarm { get => s.prewarm; set => s.prewarm = value; }
-            public int maxParticles { get => s.maxParticles; set => s.maxParticles = value; }
-            public MinMaxCurve startLifetime { get => s.startLifetime; set => s.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => s.startSpeed; set => s.startSpeed = value; }
-            public MinMaxCurve startSize { get => s.startSize; set => s.startSize = value; }
-            public MinMaxCurve gravityModifier { get => s.gravityModifier; set => s.gravityModifier = value; }
-            public MinMaxGradient startColor { get => s.startColor; set => s.startColor = value; }
-            public ParticleSystemSimulationSpace simulationSpace { get => s.simulationSpace; set => s.simulationSpace = value; }
-            public ParticleSystemScalingMode scalingMode { get => s.scalingMode; set => s.scalingMode = value; }
+            public bool loop = true, playOnAwake = true, prewarm;
+            public int maxParticles = 1000;
+            public MinMaxCurve startLifetime = 5f, startSpeed = 5f, startSize = 1f, gravityModifier;
+            public MinMaxGradient startColor = Color.white;
+            public ParticleSystemSimulationSpace simulationSpace;
+            public ParticleSystemScalingMode scalingMode = ParticleSystemScalingMode.Local;
         }
 
-        public struct EmissionModule
+        public sealed class EmissionModule
         {
-            readonly ParticleSystem s;
-            internal EmissionModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.emissionEnabled; set => s.emissionEnabled = value; }
-            public MinMaxCurve rateOverTime { get => s.rateOverTime; set => s.rateOverTime = value; }
+            public bool enabled = true;
+            public MinMaxCurve rateOverTime = 10f;
         }
 
-        public struct CollisionModule
+        public sealed class CollisionModule
         {
-            readonly ParticleSystem s;
-            internal CollisionModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.collisionEnabled; set => s.collisionEnabled = value; }
-            public ParticleSystemCollisionType type { get => s.collisionType; set => s.collisionType = value; }
-            public ParticleSystemCollisionMode mode { get => s.collisionMode; set => s.collisionMode = value; }
-            public ParticleSystemCollisionQuality quality { get => s.collisionQuality; set => s.collisionQuality = value; }
-            public LayerMask collidesWith { get => s.collidesWith; set => s.collidesWith = value; }
-            public MinMaxCurve bounce { get => s.bounce; set => s.bounce = value; }
-            public MinMaxCurve dampen { get => s.dampen; set => s.dampen = value; }
+            public bool enabled;
+            public ParticleSystemCollisionType type;
+            public ParticleSystemCollisionMode mode;
+            public ParticleSystemCollisionQuality quality;
+            public LayerMask collidesWith;
+            public MinMaxCurve bounce = 1f, dampen;
         }
 
-        public struct ShapeModule
+        public sealed class ShapeModule
         {
-            readonly ParticleSystem s;
-            internal ShapeModule(ParticleSystem s) { this.s = s; }
-            public ParticleSystemShapeType shapeType { get => s.shapeType; set => s.shapeType = value; }
-            public Vector3 scale { get => s.shapeScale; set => s.shapeScale = value; }
+            public ParticleSystemShapeType shapeType;
+            public Vector3 scale = Vector3.one;
         }
 
-        public struct SizeOverLifetimeModule
+        public sealed class SizeOverLifetimeModule { public bool enabled; }
+
+        public sealed class ColorOverLifetimeModule
         {
-            readonly ParticleSystem s;
-            internal SizeOverLifetimeModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.sizeEnabled; set => s.sizeEnabled = value; }
+            public bool enabled;
+            public MinMaxGradient color = Color.white;
         }
 
-        public struct ColorOverLifetimeModule
+        public sealed class NoiseModule
         {
-            readonly ParticleSystem s;
-            internal ColorOverLifetimeModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.colorEnabled; set => s.colorEnabled = value; }
-            public MinMaxGradient color { get => s.lifetimeColor; set => s.lifetimeColor = value; }
+            public bool enabled;
+            public MinMaxCurve strength = 1f, sizeAmount;
+            public float frequency = 0.5f;
         }
 
-        public struct NoiseModule
+        public sealed class VelocityOverLifetimeModule
         {
-            readonly ParticleSystem s;
-            internal NoiseModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.noiseEnabled; set => s.noiseEnabled = value; }
-            public MinMaxCurve strength { get => s.noiseStrength; set => s.noiseStrength = value; }
-            public float frequency { get => s.noiseFrequency; set => s.noiseFrequency = value; }
-            public MinMaxCurve sizeAmount { get => s.noiseSizeAmount; set => s.noiseSizeAmount = value; }
-        }
-
-        public struct VelocityOverLifetimeModule
-        {
-            readonly ParticleSystem s;
-            internal VelocityOverLifetimeModule(ParticleSystem s) { this.s = s; }
-            public bool enabled { get => s.velocityEnabled; set => s.velocityEnabled = value; }
-            public MinMaxCurve x { get => s.velocityX; set => s.velocityX = value; }
-            public MinMaxCurve y { get => s.velocityY; set => s.velocityY = value; }
+            public bool enabled;
+            public MinMaxCurve x, y;
         }
     }
 }

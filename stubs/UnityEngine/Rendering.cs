@@ -7,26 +7,25 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        readonly Dictionary<int, Color> block = new Dictionary<int, Color>();
         public bool enabled { get; set; } = true;
         public Material material { get; set; }
         public int sortingOrder { get; set; }
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-        public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyFrom(block);
-        public void SetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyTo(block);
     }
 
     public sealed class SpriteRenderer : Renderer
     {
+        readonly Dictionary<int, Color> block = new Dictionary<int, Color>();
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
+        public void GetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyFrom(block);
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => properties.CopyTo(block);
 
-        // The sprite's box scaled and placed by the transform (world axis-aligned).
-        public override Bounds bounds
+        // The sprite's box scaled and placed by the transform (world axis-aligned); a point without a sprite.
+        public Bounds bounds
         {
             get
             {
-                if (sprite is null) return base.bounds;
+                if (sprite is null) return new Bounds(transform.position, Vector3.zero);
                 var sb = sprite.bounds;
                 var t = transform;
                 Vector3 scale = t.lossyScale, e = sb.size * 0.5f;
@@ -65,21 +64,18 @@ namespace UnityEngine
         };
     }
 
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum FilterMode { Bilinear = 1 }
+    public enum TextureWrapMode { Clamp = 1 }
     public enum TextureFormat { RGBA32 = 4 }
 
-    public class Texture : Object
-    {
-        public int width { get; internal set; }
-        public int height { get; internal set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-    }
-
-    public sealed class Texture2D : Texture
+    public sealed class Texture2D : Object
     {
         Color[] pixels;
+        public int width { get; }
+        public int height { get; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+
         public Texture2D(int width, int height) { this.width = width; this.height = height; name = ""; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height) { }
@@ -127,24 +123,24 @@ namespace UnityEngine
         readonly Shader shader;
         public Material(Shader shader) { this.shader = shader; name = ""; }
         public int renderQueue { get; set; } = 2000;
-        public Texture mainTexture { get => values.TryGetValue("_MainTex", out var t) ? t as Texture : null; set => values["_MainTex"] = value; }
+        public Texture2D mainTexture { get => values.TryGetValue("_MainTex", out var t) ? t as Texture2D : null; set => values["_MainTex"] = value; }
         public bool HasProperty(string name) => values.ContainsKey(name) || (shader is object && Array.IndexOf(shader.properties, name) >= 0);
         public void SetFloat(string name, float value) => values[name] = value;
         public void SetInt(string name, int value) => values[name] = value;
-        public void SetTexture(string name, Texture value) => values[name] = value;
+        public void SetTexture(string name, Texture2D value) => values[name] = value;
         public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { SolidColor = 2 }
 
     public sealed class Camera : Behaviour
     {
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
+        public float fieldOfView { get; } = 60f;
         public float aspect => (float)Screen.width / Screen.height;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public CameraClearFlags clearFlags { get; set; }
         public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
 
         // The first enabled camera on an active object.
@@ -194,13 +190,9 @@ namespace UnityEngine
         }
     }
 
-    public class Collider2D : Behaviour
+    public sealed class BoxCollider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-    }
-
-    public sealed class BoxCollider2D : Collider2D
-    {
         public Vector2 size { get; set; } = new Vector2(1f, 1f);
     }
 
@@ -211,24 +203,20 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
     }
 
+    // Nothing samples a gradient (a MinMaxGradient made from one starts particles white), so the keys are not kept.
     public struct GradientColorKey
     {
-        public Color color;
-        public float time;
-        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+        public GradientColorKey(Color col, float time) { }
     }
 
     public struct GradientAlphaKey
     {
-        public float alpha, time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+        public GradientAlphaKey(float alpha, float time) { }
     }
 
     public class Gradient
     {
-        internal GradientColorKey[] colorKeys = new GradientColorKey[0];
-        internal GradientAlphaKey[] alphaKeys = new GradientAlphaKey[0];
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { }
     }
 
     public static class Resources
@@ -276,5 +264,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum BlendMode { Zero = 0, One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10 }
+    public enum BlendMode { SrcAlpha = 5, OneMinusSrcAlpha = 10 }
 }

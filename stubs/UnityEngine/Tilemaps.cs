@@ -1,24 +1,9 @@
 // Stand-in for Unity's engine API (headless; no renderer): grid coordinates and the Tilemap's cells.
 using System.Collections.Generic;
 
-namespace UnityEngine
-{
-    // Cells are 1 x 1 (no depth); a cell's corner is its coordinates in the grid's local space.
-    public abstract class GridLayout : Behaviour
-    {
-        public Vector3 CellToWorld(Vector3Int cellPosition) => transform.TransformPoint(new Vector3(cellPosition.x, cellPosition.y, 0f));
-
-        public Vector3Int WorldToCell(Vector3 worldPosition)
-        {
-            var local = transform.InverseTransformPoint(worldPosition);
-            return new Vector3Int(Mathf.FloorToInt(local.x), Mathf.FloorToInt(local.y), 0);
-        }
-    }
-}
-
 namespace UnityEngine.Tilemaps
 {
-    public abstract class TileBase : ScriptableObject { }
+    public abstract class TileBase : Object { }
 
     public class Tile : TileBase
     {
@@ -27,10 +12,19 @@ namespace UnityEngine.Tilemaps
 
     public sealed class TilemapRenderer : Renderer { }
 
-    public sealed class Tilemap : GridLayout
+    // Cells are 1 x 1 (no depth); a cell's corner is its coordinates in the tilemap's local space.
+    public sealed class Tilemap : Behaviour
     {
         readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
         readonly Dictionary<Vector3Int, Color> colors = new Dictionary<Vector3Int, Color>();
+
+        public Vector3 CellToWorld(Vector3Int cellPosition) => transform.TransformPoint(new Vector3(cellPosition.x, cellPosition.y, 0f));
+
+        public Vector3Int WorldToCell(Vector3 worldPosition)
+        {
+            var local = transform.InverseTransformPoint(worldPosition);
+            return new Vector3Int(Mathf.FloorToInt(local.x), Mathf.FloorToInt(local.y), 0);
+        }
 
         public Vector3 GetCellCenterWorld(Vector3Int position) => transform.TransformPoint(new Vector3(position.x + 0.5f, position.y + 0.5f, 0f));
         public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) && t ? t : null;

@@ -1,32 +1,21 @@
 // Stand-in for Unity's engine API (headless; no renderer): the uGUI and EventSystem types the scripts name.
 namespace UnityEngine.EventSystems
 {
-    public abstract class UIBehaviour : MonoBehaviour { }
-
-    public class EventSystem : UIBehaviour
+    // No EventSystem is made headless, so there is never a current one.
+    public class EventSystem : MonoBehaviour
     {
-        // Null unless set, or until an EventSystem is enabled.
-        public static EventSystem current { get; set; }
+        public static EventSystem current => null;
 
         // No UI is hit-tested headless.
         public bool IsPointerOverGameObject() => false;
-
-        void OnEnable() { if (current == null) current = this; }
-        void OnDisable() { if (current == this) current = null; }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public abstract class Graphic : EventSystems.UIBehaviour
+    public class RawImage : MonoBehaviour
     {
-        public virtual Color color { get; set; } = Color.white;
-    }
-
-    public abstract class MaskableGraphic : Graphic { }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture { get; set; }
+        public Color color { get; set; } = Color.white;
+        public Texture2D texture { get; set; }
     }
 }
