@@ -56,8 +56,12 @@ public static class AIActionExecutor
                 break;
 
             case AIIntentType.Eat:
-                if (arrived && EatDropAt(actor.position))
+                ResourceDropView food = arrived ? AIUtils.NearestDrop(actor.position, EAT_RANGE) : null;
+                if (food != null)
+                {
+                    AIUtils.TakeDrop(food);
                     needs.hunger = Mathf.Max(0f, needs.hunger - EAT_HUNGER_RELIEF);
+                }
                 break;
 
             case AIIntentType.Relax:
@@ -87,35 +91,5 @@ public static class AIActionExecutor
 
         target.currentHealth -= actor.stats.GetInt("attack_damage");
         actor.SetLastAttackTime(target, Time.time);
-    }
-
-    /// <summary>
-    /// Eats the nearest drop within EAT_RANGE. It is unregistered at once so no one else eats it
-    /// before its object is destroyed at the end of the frame.
-    /// </summary>
-    static bool EatDropAt(Vector3 spot)
-    {
-        var drops = ResourceDropManager.Instance.GetAllDrops();
-        ResourceDropView best = null;
-        float bestDist = EAT_RANGE * EAT_RANGE;
-
-        for (int i = 0; i < drops.Count; i++)
-        {
-            var drop = drops[i];
-            if (drop == null) continue;
-
-            float distSqr = AIUtils.Distance2DSqr(spot, drop.transform.position);
-            if (distSqr <= bestDist)
-            {
-                bestDist = distSqr;
-                best = drop;
-            }
-        }
-
-        if (best == null) return false;
-
-        ResourceDropManager.Instance.Unregister(best);
-        Object.Destroy(best.gameObject);
-        return true;
     }
 }

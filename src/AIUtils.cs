@@ -16,4 +16,39 @@ public static class AIUtils
         float dy = a.y - b.y;
         return dx * dx + dy * dy;
     }
+
+    /// <summary>
+    /// The nearest registered resource drop within range of the spot, or null.
+    /// </summary>
+    public static ResourceDropView NearestDrop(Vector3 spot, float range)
+    {
+        var drops = ResourceDropManager.Instance.GetAllDrops();
+        float bestDist = range * range;
+        ResourceDropView best = null;
+
+        for (int i = 0; i < drops.Count; i++)
+        {
+            var drop = drops[i];
+            if (drop == null) continue;
+
+            float distSqr = Distance2DSqr(spot, drop.transform.position);
+            if (distSqr <= bestDist)
+            {
+                bestDist = distSqr;
+                best = drop;
+            }
+        }
+
+        return best;
+    }
+
+    /// <summary>
+    /// Unregisters the drop at once, so no one else takes it before its object is destroyed at the
+    /// end of the frame.
+    /// </summary>
+    public static void TakeDrop(ResourceDropView drop)
+    {
+        ResourceDropManager.Instance.Unregister(drop);
+        Object.Destroy(drop.gameObject);
+    }
 }

@@ -15,33 +15,14 @@ public class ResourceGatherBehavior : AIBehavior
 
     public override AIIntent? ProposeIntent(Actor actor, float dt)
     {
-        var drops = ResourceDropManager.Instance.GetAllDrops();
-        float bestDist = detectionRange * detectionRange;
-        ResourceDropView best = null;
-
-        for (int i = 0; i < drops.Count; i++)
-        {
-            var drop = drops[i];
-            if (drop == null) continue;
-
-            float distSqr = AIUtils.Distance2DSqr(actor.position, drop.transform.position);
-            if (distSqr <= bestDist)
-            {
-                bestDist = distSqr;
-                best = drop;
-            }
-        }
-
+        ResourceDropView best = AIUtils.NearestDrop(actor.position, detectionRange);
         if (best == null) return null;
 
-        if (bestDist <= PICKUP_RANGE * PICKUP_RANGE)
+        if (AIUtils.Distance2DSqr(actor.position, best.transform.position) <= PICKUP_RANGE * PICKUP_RANGE)
         {
             ItemAsset item = best.GetItem();
             actor.AddItem(item);
-            // Unregistered at once so no one else picks it up before its object is destroyed at
-            // the end of the frame.
-            ResourceDropManager.Instance.Unregister(best);
-            Object.Destroy(best.gameObject);
+            AIUtils.TakeDrop(best);
             AIActivity.Set(actor, "picked up " + item?.displayName);
             return null;
         }
