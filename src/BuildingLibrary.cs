@@ -19,11 +19,12 @@ public static class BuildingLibrary
         _buildings.Add(CAMPFIRE);
 
         // Species start in the first era, so the house is plannable from the start once the
-        // province holds the wood.
+        // province holds the wood. One wood, since expansion spends the province's wood on land as
+        // soon as it covers a biome's cost (BiomeLibrary: 2 to 4), so the planner seldom finds more.
         var HOUSE = new BuildingBuilder("house")
         .SetName("House")
         .SetCategory(BuildingCategory.Home)
-        .AddResourceToBuild("wood", 10)
+        .AddResourceToBuild("wood", 1)
         .SetEra(Era.Primitive)
         .SetCanBeBuilt(true)
         .Build();

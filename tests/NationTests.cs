@@ -153,8 +153,9 @@ public class NationTests
     }
 
     /// <summary>
-    /// Job 12: a human with 5000 gold buys a home at its campfire, the planner orders a house for it,
-    /// a builder builds it and is paid, and the house becomes the buyer's "home".
+    /// Job 12: a human with 5000 gold buys a home at its campfire; the month's planner tick orders a
+    /// house for it, a member who became a builder builds it and is paid, and it becomes the buyer's
+    /// "home".
     /// </summary>
     [Fact]
     public void ABoughtHomeIsPlannedBuiltPaidForAndBecomesTheBuyersHome()
@@ -171,16 +172,19 @@ public class NationTests
         }
         Assert.Equal(0, buyer.inventory.GetCount(Item("gold")));
 
-        Actor builder = World.Spawn("human", fire);
-        builder.province = province;
-        province.inventory.Add(Item("wood"), 10);
-        province.cityPlanner.Tick(1f);
-        ConstructionOrder order = Assert.Single(province.cityPlanner.Orders);
-        Assert.Equal("house", order.building.id);
-        Assert.Same(buyer, order.requester);
-
-        builder.position = order.position;
-        new ConstructionWorkerBehavior().ProposeIntent(builder, 0f);
+        Actor builder = null;
+        for (int i = 0; i < 20 && builder == null; i++)
+        {
+            Actor member = World.Spawn("human", fire);
+            member.province = province;
+            province.addActor(member);
+            member.AssignProfession();
+            if (member.profession.id == "builder") builder = member;
+        }
+        province.inventory.Add(Item("wood"), 1);
+        Calenda.SetTimeScale(100f);
+        for (int i = 0; i < 3000 && !buyer.blackboard.TryGet("home", out BuildingInstance _); i++)
+            EngineHost.RunFrame();
 
         Assert.Empty(province.cityPlanner.Orders);
         Assert.Equal(0, province.inventory.GetCount(Item("wood")));
