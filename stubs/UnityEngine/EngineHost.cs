@@ -22,7 +22,7 @@ namespace UnityEngine
         // A fresh run: every object goes at once (no callbacks); input, pending loads, quit, time and GUI state are cleared.
         public static void Reset() => Engine.Clear();
 
-        public static void RunFrame(float deltaTime = 1f / 60f) => Engine.RunFrame(deltaTime);
+        public static void RunFrame() => Engine.RunFrame(1f / 60f);
 
         // Stops early after a frame that quit the application.
         public static void RunFrames(int count)

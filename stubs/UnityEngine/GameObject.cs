@@ -63,7 +63,7 @@ namespace UnityEngine
         public GameObject gameObject => owner;
         public Transform transform => owner?.transform;
         public T GetComponent<T>() => owner == null ? default : owner.GetComponent<T>();
-        public override string name { get => owner?.name; set { if (owner != null) owner.name = value; } }
+        public override string name => owner?.name;
     }
 
     public class Behaviour : Component

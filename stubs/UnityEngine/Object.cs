@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Same(o, null);
         public override bool Equals(object o) => o is null ? destroyed : o is Object u && Same(this, u);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
         // Takes effect at the end of the frame; a GameObject takes its children along.
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
