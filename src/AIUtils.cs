@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Distances on the map plane: x and y only, z ignored.
+/// Distances on the map plane (x and y only, z ignored); finding and taking the nearest drop.
 /// </summary>
 public static class AIUtils
 {

@@ -5,8 +5,7 @@ using System;
 using DiscordRPC;
 
 /// <summary>
-/// Holds every live actor. Spawns and deaths are queued and applied once per frame, so the list
-/// never changes while it is being iterated.
+/// Holds every live actor. Spawns are queued and added once per frame.
 /// </summary>
 public class ActorManager : MonoBehaviour
 {
