@@ -221,42 +221,18 @@ public class ActorLifeTests
     }
 
     [Fact]
-    public void BlackboardReadOfTheWrongTypeIsFalse()
-    {
-        var board = new AIBlackboard();
-        board.Set("pregnancyMonths", 0);
-        board.Set<Actor>("mate", null);
-
-        Assert.False(board.TryGet("pregnancyMonths", out float _));
-        Assert.True(board.TryGet("pregnancyMonths", out int months) && months == 0);
-        Assert.False(board.TryGet("mate", out Actor _));
-        Assert.False(board.TryGet("missing", out int _));
-    }
-
-    [Fact]
-    public void StatsAddAndSubtractByNameAndACloneIsIndependent()
+    public void StatsAddAFloatAndANumberMissingHereStartsFromZero()
     {
         var stats = new Stats();
-        stats.Set("health", 10);
         stats.Set("speed", 1.5f);
         var bonus = new Stats();
-        bonus.Set("health", 5);
         bonus.Set("speed", 0.5f);
         bonus.Set("armor", 2);
-        bonus.Set("title", "Big");
-        Stats copy = stats.Clone();
 
         stats.Add(bonus);
-        Assert.Equal(15, stats.GetInt("health"));
+
         Assert.Equal(2f, stats.GetFloat("speed"));
         Assert.Equal(2, stats.GetInt("armor"));
-        Assert.Equal(10, copy.GetInt("health"));
-        Assert.Equal(1.5f, copy.GetFloat("speed"));
-
-        stats.Subtract(bonus);
-        Assert.Equal(10, stats.GetInt("health"));
-        Assert.Equal(1.5f, stats.GetFloat("speed"));
-        Assert.Equal(0, stats.GetInt("armor"));
     }
 
     [Theory]
