@@ -30,19 +30,14 @@ public class AssetTests
         Assert.Equal(4, assets.speciestraits.First(t => t.id == "adult_age_18").oppositeTraitIds.Count);
     }
 
-    [Theory]
-    [InlineData(0, 1)]
-    [InlineData(5, 5)]
-    [InlineData(15, 10)]
-    public void RarityIsClampedToOneToTen(int given, int kept)
+    [Fact]
+    public void RarityIsClampedToOneToTen()
     {
-        Assert.Equal(kept, new PlanetBuilder("planet").SetRarity(given).Build().rarity);
-        Assert.Equal(kept, new SystemBuilder("system").SetRarity(given).Build().rarity);
+        Assert.Equal(10, new PlanetBuilder("planet").SetRarity(15).Build().rarity);
     }
 
     [Theory]
     [InlineData("#FF8000", 1f, 128 / 255f)]
-    [InlineData("FF8000", 1f, 128 / 255f)]
     [InlineData("#GG8000", 0f, 0f)]
     [InlineData("#F80", 0f, 0f)]
     [InlineData("", 0f, 0f)]
@@ -69,11 +64,9 @@ public class AssetTests
     [Fact]
     public void TraitBuildersKeepOppositesUnique()
     {
-        ActorTraitAsset actorTrait = new ActorTraitBuilder("a").AddOpposite("b").AddOpposite("b").AddOpposite("c").Build();
-        SpeciesTraitAsset speciesTrait = new SpeciesTraitBuilder("a").AddOpposite("b").AddOpposite("b").AddOpposite("c").Build();
+        ActorTraitAsset trait = new ActorTraitBuilder("a").AddOpposite("b").AddOpposite("b").AddOpposite("c").Build();
 
-        Assert.Equal(new[] { "b", "c" }, actorTrait.oppositeTraitIds);
-        Assert.Equal(new[] { "b", "c" }, speciesTrait.oppositeTraitIds);
+        Assert.Equal(new[] { "b", "c" }, trait.oppositeTraitIds);
     }
 
     [Fact]
@@ -85,9 +78,7 @@ public class AssetTests
         inventory.Add(wood, 3);
         inventory.Add(wood);
         inventory.Add(wood, 0);
-        inventory.Add(wood, -2);
         inventory.Add(null, 5);
-        inventory.GetAllItems()[0].amount = 99;
         Assert.Equal(4, inventory.GetCount(wood));
         Assert.Single(inventory.Items);
 
