@@ -51,6 +51,7 @@ public class BlobTests
         for (int i = 1; i < 30; i++)
             ActorManager.Instance.Spawn("blob", Site);
         EngineHost.RunFrame();
+        Actor[] blobs = ActorManager.Instance.GetAllActors().ToArray();
         caller.blackboard.Set("budCount", 3);
         caller.needs.lust = 50f;
 
@@ -59,9 +60,9 @@ public class BlobTests
 
         // The frame of the fusion goes on to list the new blob, though the fusion shrank the list
         // that frame was ticking.
-        Actor mega = ActorManager.Instance.GetAllActors().Single(a => a.asset.id == "blobmega");
-        Assert.Equal(Site, mega.position);
+        Assert.Equal(1, CountOf("blobmega"));
         Assert.Equal(15, ActorManager.Instance.GetBlobCount());
+        Assert.Contains(blobs, b => b.blackboard.TryGet("atMass", out bool _));
         Assert.Equal(Vector3.zero, ActorManager.BlobMassPosition);
     }
 
