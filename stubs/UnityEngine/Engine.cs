@@ -318,6 +318,7 @@ namespace UnityEngine
             {
                 sb.AppendLine(FormattableString.Invariant($"Camera: position {cam.transform.position}, orthographic size {cam.orthographicSize:F2}"));
                 var counts = new SortedDictionary<string, int>(StringComparer.Ordinal);
+                var tilemaps = new List<string>();
                 foreach (var go in objects)
                 {
                     if (go.destroyed || !go.activeInHierarchy) continue;
@@ -327,9 +328,17 @@ namespace UnityEngine
                             string key = string.IsNullOrEmpty(sr.sprite.name) ? "(unnamed)" : sr.sprite.name;
                             counts[key] = counts.TryGetValue(key, out int n) ? n + 1 : 1;
                         }
+                        else if (c is Tilemaps.TilemapRenderer tr && !tr.destroyed && tr.enabled && go.GetComponent<Tilemaps.Tilemap>() is Tilemaps.Tilemap map)
+                        {
+                            var tiles = new List<string>();
+                            foreach (var kv in map.CountInView(cam)) tiles.Add($"{kv.Key} x{kv.Value}");
+                            if (tiles.Count > 0) tilemaps.Add($"  {go.name}: {string.Join(", ", tiles)}");
+                        }
                 }
                 sb.AppendLine("Sprites in view:" + (counts.Count == 0 ? " none" : ""));
                 foreach (var kv in counts) sb.AppendLine($"  {kv.Key} x{kv.Value}");
+                sb.AppendLine("Tilemaps in view:" + (tilemaps.Count == 0 ? " none" : ""));
+                foreach (var s in tilemaps) sb.AppendLine(s);
             }
             var systems = new List<string>();
             foreach (var ps in particleSystems)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine API (headless; no renderer): ParticleSystem with a particle list and write-through modules.
+// Stand-in for Unity's engine API (headless; no renderer): ParticleSystem with a particle list, emission over time and write-through modules.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,11 +12,14 @@ namespace UnityEngine
 
     public sealed class ParticleSystemRenderer : Renderer { }
 
-    // Particles live in a list; each frame every particle moves by its velocity. Nothing is emitted on its own.
+    // Particles live in a list; each frame every particle ages, goes at the end of its lifetime and moves by its
+    // velocity, and the emission module's rate adds new ones.
     [RequireComponent(typeof(ParticleSystemRenderer))]
     public sealed class ParticleSystem : Component
     {
         internal readonly List<Particle> particles = new List<Particle>();
+        float toEmit;
+        bool started;
 
         // One module object per system, so `var main = ps.main; main.loop = true;` sticks.
         public MainModule main { get; } = new MainModule();
@@ -34,14 +37,17 @@ namespace UnityEngine
         // Settings not given in the parameters come from the main module.
         public void Emit(EmitParams emitParams, int count)
         {
-            for (int i = 0; i < count && particles.Count < main.maxParticles; i++)
-                particles.Add(new Particle
-                {
-                    position = emitParams.hasPosition ? emitParams.position : main.simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero,
-                    velocity = emitParams.hasVelocity ? emitParams.velocity : Vector3.zero,
-                    startSize = emitParams.hasSize ? emitParams.startSize : main.startSize.Sample(),
-                    startColor = emitParams.hasColor ? emitParams.startColor : main.startColor.color,
-                });
+            for (int i = 0; i < count; i++)
+                Add(emitParams.hasPosition ? emitParams.position : Origin, emitParams.hasVelocity ? emitParams.velocity : Vector3.zero,
+                    emitParams.hasSize ? emitParams.startSize : main.startSize.Sample(), emitParams.hasColor ? emitParams.startColor : main.startColor.color);
+        }
+
+        Vector3 Origin => main.simulationSpace == ParticleSystemSimulationSpace.World ? transform.position : Vector3.zero;
+
+        void Add(Vector3 position, Vector3 velocity, float size, Color color)
+        {
+            if (particles.Count < main.maxParticles)
+                particles.Add(new Particle { position = position, velocity = velocity, startSize = size, startColor = color, remaining = main.startLifetime.Sample() });
         }
 
         public int GetParticles(Particle[] particles)
@@ -59,18 +65,42 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) this.particles.Add(particles[i]);
         }
 
+        // Prewarm runs one lifetime in frames of 1/60 s before the first frame.
         internal void Simulate(float dt)
         {
-            for (int i = 0; i < particles.Count; i++)
+            if (!started && main.prewarm)
+            {
+                int frames = Mathf.CeilToInt(main.startLifetime.Sample() * 60f);
+                for (int i = 0; i < frames; i++) Step(1f / 60f);
+            }
+            started = true;
+            Step(dt);
+        }
+
+        // Emitted particles start still, at a random point of the shape's rectangle (centred on the system).
+        void Step(float dt)
+        {
+            for (int i = particles.Count - 1; i >= 0; i--)
             {
                 var p = particles[i];
+                p.remaining -= dt;
                 p.position += p.velocity * dt;
-                particles[i] = p;
+                if (p.remaining > 0f) particles[i] = p;
+                else particles.RemoveAt(i);
+            }
+            if (!emission.enabled) return;
+            toEmit += emission.rateOverTime.Sample() * dt;
+            for (; toEmit >= 1f; toEmit -= 1f)
+            {
+                var s = shape.scale;
+                Add(Origin + new Vector3(Random.Range(-0.5f, 0.5f) * s.x, Random.Range(-0.5f, 0.5f) * s.y, 0f), Vector3.zero, main.startSize.Sample(), main.startColor.color);
             }
         }
 
+        // A particle keeps its remaining lifetime through GetParticles and SetParticles.
         public struct Particle
         {
+            internal float remaining;
             public Vector3 position { get; set; }
             public Vector3 velocity { get; set; }
             public float startSize { get; set; }
@@ -110,7 +140,8 @@ namespace UnityEngine
         }
 
         // The modules hold what is set on them (Unity's defaults first); only the main module's maxParticles,
-        // startSize, startColor and simulationSpace change what the system does.
+        // startLifetime, startSize, startColor, simulationSpace and prewarm, the emission's enabled and
+        // rateOverTime, and the shape's scale change what the system does.
         public sealed class MainModule
         {
             public bool loop = true, playOnAwake = true, prewarm;

@@ -39,6 +39,21 @@ namespace UnityEngine.Tilemaps
 
         public void SetColor(Vector3Int position, Color color) => colors[position] = color;
 
+        // For the screen: the tiles whose cells the camera sees, counted by their sprite's name.
+        internal SortedDictionary<string, int> CountInView(Camera cam)
+        {
+            var counts = new SortedDictionary<string, int>(System.StringComparer.Ordinal);
+            var scale = transform.lossyScale;
+            foreach (var kv in tiles)
+            {
+                if (!kv.Value || !cam.Sees(new Bounds(GetCellCenterWorld(kv.Key), new Vector3(scale.x, scale.y, 0f)))) continue;
+                var sprite = (kv.Value as Tile)?.sprite;
+                string key = sprite is null ? "(no sprite)" : string.IsNullOrEmpty(sprite.name) ? "(unnamed)" : sprite.name;
+                counts[key] = counts.TryGetValue(key, out int n) ? n + 1 : 1;
+            }
+            return counts;
+        }
+
         // Covers the cells that hold tiles, in the tilemap's local space.
         public Bounds localBounds
         {
