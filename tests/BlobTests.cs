@@ -67,17 +67,18 @@ public class BlobTests
     }
 
     /// <summary>
-    /// Fifteen MEGA BLOBs call a convergence and fuse into Blobzilla.
+    /// Fifteen MEGA BLOBs a few units apart walk to the convergence point, stay there, and fuse
+    /// into Blobzilla.
     /// </summary>
     [Fact]
     public void FifteenMegaBlobsConvergeIntoBlobzilla()
     {
         World.Start();
         for (int i = 0; i < 15; i++)
-            ActorManager.Instance.Spawn("blobmega", Site);
+            ActorManager.Instance.Spawn("blobmega", Site + new Vector3(i % 5 - 2, i / 5 - 1, 0f));
         EngineHost.RunFrame();
 
-        for (int i = 0; i < 10 && CountOf("blobzilla") == 0; i++)
+        for (int i = 0; i < 600 && CountOf("blobzilla") == 0; i++)
             EngineHost.RunFrame();
 
         Assert.Equal(1, CountOf("blobzilla"));
