@@ -22,6 +22,7 @@ public class Actor
 
     public float nextAITick;
     private float thinkTimer;
+    private float thinkElapsed;
     private const float THINK_INTERVAL = 0.05f;
 
 
@@ -196,13 +197,16 @@ public class Actor
         // thinks more often in real time.
         float scaledDelta = deltaTime * Calenda.TimeScale;
         thinkTimer -= scaledDelta;
+        thinkElapsed += scaledDelta;
         if (thinkTimer <= 0f)
         {
-            // Needs, AI and intent are refreshed at most every 0.05 scaled seconds; the executor
-            // below still runs every frame on the last intent.
+            // Needs, AI and intent are refreshed at most every 0.05 scaled seconds, by the time
+            // passed since the last think; the executor below still runs every frame on the last
+            // intent.
             thinkTimer = THINK_INTERVAL;
-            UpdateNeeds(scaledDelta);
-            _aiController.Tick(scaledDelta);
+            UpdateNeeds(thinkElapsed);
+            _aiController.Tick(thinkElapsed);
+            thinkElapsed = 0f;
 
             // Falling back to wandering on the current position guarantees an intent is always
             // stored after a think step.
@@ -460,13 +464,14 @@ public class Actor
     }
     public void RebuildTraits()
     {
-        // Rebuilds only the set; stats added through AddTrait are not subtracted here.
-        traits.Clear();
+        // Traits come and go through RemoveTrait and AddTrait, so their stats go and come with them.
+        foreach (var t in traits.ToList())
+            RemoveTrait(t);
         foreach (var traitId in asset.traitIds)
         {
             var trait = AssetManager.Instance.actortraits.FirstOrDefault(st => st.id == traitId);
             if (trait != null)
-                traits.Add(trait);
+                AddTrait(trait);
         }
 
         // Resolve opposites after all traits added
@@ -481,7 +486,7 @@ public class Actor
         if (trait.stats != null)
             stats.Add(trait.stats);
 
-        // Opposites are removed from the set without subtracting their stats, unlike RemoveTrait.
+        // Opposites are removed through RemoveTrait, so their stats are subtracted too.
         ResolveOpposites(trait);
     }
     public void RemoveTrait(ActorTraitAsset trait)
@@ -493,10 +498,12 @@ public class Actor
     }
     void ResolveOpposites()
     {
-        // Copied with ToList because ResolveOpposites removes from the set while iterating.
+        // Copied with ToList because ResolveOpposites removes from the set while iterating; a trait
+        // already removed removes nothing.
         foreach (var t in traits.ToList())
         {
-            ResolveOpposites(t);
+            if (traits.Contains(t))
+                ResolveOpposites(t);
         }
     }
     void ResolveOpposites(ActorTraitAsset addedTrait)
@@ -506,11 +513,11 @@ public class Actor
 
         foreach (var oppId in addedTrait.oppositeTraitIds)
         {
-            // Unlike RebuildTraits, an added trait can remove traits that themselves list it as
-            // opposite only when it is the one being resolved.
+            // Only the opposites this trait lists go; a trait that lists this one stays unless it is
+            // resolved itself.
             var opp = traits.FirstOrDefault(t => t.id == oppId);
             if (opp != null)
-                traits.Remove(opp);
+                RemoveTrait(opp);
         }
     }
 

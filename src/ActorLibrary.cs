@@ -77,7 +77,7 @@ public static class ActorLibrary
         .SetStat("attack_range", 1.1f)
         .SetStat("attack_damage", 5)
         .SetSizeID("blob_size")
-        .SetSpeciesID("sheep_species")
+        .SetSpeciesID("blob_species")
         .AddBehavior(new WanderBehavior { roamRadius = 5f, AdultOnly = false })
         .AddBehavior(new BlobBudding { AdultOnly = true })
         .AddBehavior(new BlobMass { AdultOnly = false })

@@ -39,7 +39,7 @@ public class ActorView : MonoBehaviour
         renderer = gameObject.AddComponent<SpriteRenderer>();
 
 
-        // The egg sprite is chosen only here, so a hatched actor keeps the egg sprite.
+        // An egg starts with the egg sprite; UpdateView shows the actor's own once it has hatched.
         renderer.sprite = actor.IsEgg ? Resources.Load<Sprite>("actors/egg") : actor.asset.sprite;   // main sprite
         renderer.material = ActorMaterials.GetMaterial(actor.asset);                // shared material
 
@@ -101,6 +101,7 @@ public class ActorView : MonoBehaviour
         {
             return;
         }
+        renderer.sprite = actor.asset.sprite;
 
         Vector3 basePos = actor.position;
 
@@ -338,7 +339,9 @@ public class ActorView : MonoBehaviour
         // Calculate desired scale (same logic as idle)
         float baseScale = actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
 
-        Vector3 squash = new Vector3(transform.localScale.x * 1.1f,baseScale * 0.85f, 1f);
+        // X keeps the facing's sign but is taken from the size, so hits never widen the sprite.
+        float facing = Mathf.Sign(transform.localScale.x);
+        Vector3 squash = new Vector3(facing * baseScale * 1.1f,baseScale * 0.85f, 1f);
 
         // Move + Squash
         while (t < recoilDuration)
@@ -361,17 +364,24 @@ public class ActorView : MonoBehaviour
             recoilOffset = Vector3.Lerp(target, Vector3.zero, a);
 
             // Recover proper size, not 1f
-            transform.localScale = Vector3.Lerp(squash, new Vector3(transform.localScale.x,baseScale, 1f), a);
+            transform.localScale = Vector3.Lerp(squash, new Vector3(facing * baseScale,baseScale, 1f), a);
 
             t += Time.deltaTime;
             yield return null;
         }
 
+        transform.localScale = new Vector3(facing * baseScale, baseScale, 1f);
         recoilOffset = Vector3.zero;
     }
     void Update()
     {
         HandleHover();
+    }
+    void OnDestroy()
+    {
+        // A view destroyed while its actor lives (far mode, out of view) stops listening to it.
+        actor.OnDamaged -= HandleDamaged;
+        actor.OnDeath -= HandleDeath;
     }
     public virtual void HandleHover()
         {

@@ -70,8 +70,7 @@ public class BlobActorView : ActorView
             $"{actor.currentHealth}/{actor.asset.stats.GetInt("health")}"
         };
 
-        // These handlers are never removed here, so the actor keeps a reference to this view after
-        // it is destroyed.
+        // OnDestroy removes these handlers again.
         actor.OnDamaged += HandleDamaged;
         actor.OnDeath += HandleDeath;
     }
@@ -239,6 +238,11 @@ public class BlobActorView : ActorView
 
     private void OnDestroy()
     {
+        if (actor != null)
+        {
+            actor.OnDamaged -= HandleDamaged;
+            actor.OnDeath -= HandleDeath;
+        }
         if (_blobulator != null)
         {
             _blobulator.Destroy();

@@ -13,8 +13,12 @@ public class BlobBudding : AIBehavior
     public override AIIntent? ProposeIntent(Actor actor, float dt)
     {
         if (!actor.isBlob) return null;
+        // Lust below full restarts the cooldown.
         if (actor.needs.lust < MAX_LUST)
+        {
+            actor.blackboard.Set("lastBudTimer", 0f);
             return null;
+        }
 
         // A missing timer reads as 0, so the first full-lust call starts the cooldown.
         actor.blackboard.TryGet("lastBudTimer", out float timer);

@@ -43,9 +43,8 @@ public class Calenda : MonoBehaviour
         if (!Globals.IsActive) return;
 
         dayTimer += Time.deltaTime * TimeScale;
-        // At most one day passes per frame. At high time scales the leftover time builds up in
-        // dayTimer and is used up over the following frames.
-        if (dayTimer >= SecondsPerDay)
+        // At high time scales several days can pass in one frame, so dayTimer stays below a day.
+        while (dayTimer >= SecondsPerDay)
         {
             dayTimer -= SecondsPerDay;
             AdvanceDay();

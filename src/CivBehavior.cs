@@ -12,13 +12,15 @@ public class CivBehavior : AIBehavior
 
     public override AIIntent? ProposeIntent(Actor actor, float dt)
     {
-        // A non-null "home" entry means a home already exists, so the actor does nothing more.
+        // A non-null "home" entry means a home already exists, and "home_pending" one already paid
+        // for, so the actor does nothing more.
         if (actor.IsDead || actor.IsBaby) return null;
 
         if (actor.blackboard.TryGet("home", out BuildingInstance home))
         {
             if (home != null) return null;
         }
+        if (actor.blackboard.TryGet("home_pending", out bool pending) && pending) return null;
 
         timer -= dt;
         // Runs only once every CHECK_INTERVAL seconds; unlike the other behaviours here, dt is not

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 public sealed class ConstructionWorkerBehavior : AIBehavior
 {
@@ -21,9 +22,9 @@ public sealed class ConstructionWorkerBehavior : AIBehavior
         if (orders.Count == 0)
             return null;
 
-        // Takes the first order and keeps it until it is built. It is not checked again against
-        // the list, so an order removed elsewhere can still be built.
-        if (!current.HasValue)
+        // Takes the first order and keeps it until it is built, or until it is no longer among this
+        // province's orders (built by another worker, or another province's).
+        if (!current.HasValue || !orders.Contains(current.Value))
             current = orders[0];
 
         ConstructionOrder order = current.Value;

@@ -126,10 +126,10 @@ public class Nature : MonoBehaviour
                 int y = Mathf.Clamp((int)(cy * stepY + rng.NextDouble() * stepY), 0, height - 1);
                 Vector3Int center = new Vector3Int(x, y, 0);
 
-                // Centres on cells without a biome are dropped, so the final count can be below
-                // the grid size.
+                // Centres on cells without a biome or without trees are dropped, so the final count
+                // can be below the grid size.
                 var biome = map.GetBiomeAtCell(center);
-                if (biome == null)
+                if (biome == null || biome.treeIds == null || biome.treeIds.Length == 0)
                     continue;
                 
                 // cluster radius

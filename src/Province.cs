@@ -66,17 +66,16 @@ public class Province
             return;
         }
 
-        // Picks the tile whose biome has the highest summed expansion cost, so expansion favours
-        // the most expensive land it can pay for.
+        // Tries tiles from the highest summed expansion cost down and pays for the first it can, so
+        // expansion favours the most expensive land it can pay for; with none, nothing is claimed.
         var bestExpansion = candidates
             .OrderByDescending(EvaluateTileValue)
-            .First();
-        // If the best tile cannot be paid for, nothing is claimed this call, even if a cheaper
-        // neighbour could be afforded.
-        if (!ConsumeResourcesForExpansion(bestExpansion))
+            .Cast<Vector3Int?>()
+            .FirstOrDefault(cell => ConsumeResourcesForExpansion(cell.Value));
+        if (bestExpansion == null)
             return;
 
-        ClaimTile(bestExpansion);
+        ClaimTile(bestExpansion.Value);
     }
 
     public void TryAssignMissionary()

@@ -70,10 +70,10 @@ public class Species {
 
     private void ResolveOpposites() {
         // Iterates over a copy because ResolveOpposites removes from the set; traits earlier in
-        // the order may remove later ones.
+        // the order may remove later ones, and a trait already removed removes nothing.
         var toCheck = traits.ToList();
         foreach (var t in toCheck) {
-            ResolveOpposites(t);
+            if (traits.Contains(t)) ResolveOpposites(t);
         }
     }
 

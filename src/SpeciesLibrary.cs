@@ -28,7 +28,6 @@ public static class SpeciesLibrary
         .Build();
         _species.Add(PEANUT);
 
-        // Sheep and the small blob share this species.
         var SHEEP = new SpeciesBuilder("sheep_species")
         .SetName("Sheep")
         .AddTrait("adult_age_3")

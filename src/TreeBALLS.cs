@@ -2,18 +2,19 @@ using UnityEngine;
 
 public class TreeBALLS : MonoBehaviour {
     private Coroutine _shakeCoroutine;
+    private Vector3 _originalPos;
 
     public void Shake() {
         if (!gameObject.activeInHierarchy) return;
-        // Restarting the shake would otherwise leave two coroutines fighting over the position.
-        if (_shakeCoroutine != null) StopCoroutine(_shakeCoroutine);
+        // Restarting the shake would otherwise leave two coroutines fighting over the position; the
+        // stopped one's origin is restored first, so the tree does not drift.
+        if (_shakeCoroutine != null) { StopCoroutine(_shakeCoroutine); transform.position = _originalPos; }
         _shakeCoroutine = StartCoroutine(ShakeCoroutine());
     }
 
     private System.Collections.IEnumerator ShakeCoroutine() {
-        // Uses the position at start, so interrupting a shake mid-way makes the next shake restore
-        // the offset position.
-        Vector3 originalPos = transform.position;
+        // Uses the position at start, which Shake restores before a new shake starts.
+        _originalPos = transform.position;
         float duration = 0.3f;
         float timer = 0f;
 
@@ -21,13 +22,13 @@ public class TreeBALLS : MonoBehaviour {
             float randomX = Random.Range(-0.1f, 0.1f);
             float randomY = Random.Range(-0.05f, 0.05f);
 
-            transform.position = originalPos + new Vector3(randomX, randomY, 0);
+            transform.position = _originalPos + new Vector3(randomX, randomY, 0);
 
             timer += Time.deltaTime;
             yield return null;
         }
 
-        transform.position = originalPos;
+        transform.position = _originalPos;
     }
 
     public void FallOver() {

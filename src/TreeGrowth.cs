@@ -83,7 +83,8 @@ public class TreeManager : MonoBehaviour
 
     Vector2Int GetBucket(Vector3Int cellPos)
     {
-        return new Vector2Int(cellPos.x / bucketSize, cellPos.y / bucketSize);
+        // Rounds down like FindNearestTree, so negative cells land in the bucket it searches.
+        return new Vector2Int(Mathf.FloorToInt(cellPos.x / (float)bucketSize), Mathf.FloorToInt(cellPos.y / (float)bucketSize));
     }
 
     /// <summary>
@@ -135,14 +136,15 @@ public class TreeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears the chopper and destroys the object before unlinking. Empty buckets are deleted so
-    /// the dictionary keeps no dead keys.
+    /// Clears the chopper and destroys the object before unlinking, unless it is falling over,
+    /// when its FadeAndDelete destroys it. Empty buckets are deleted so the dictionary keeps no
+    /// dead keys.
     /// </summary>
     public void RemoveTree(TreeInstance tree)
     {
         _trees.Remove(tree.CellPosition);
         tree.currentChopper = null;
-        if (tree.gameObject != null)
+        if (tree.gameObject != null && tree.gameObject.GetComponent<FadeAndDelete>() == null)
             GameObject.Destroy(tree.gameObject);
 
         Vector2Int bucket = GetBucket(tree.CellPosition);

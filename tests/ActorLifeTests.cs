@@ -32,18 +32,20 @@ public class ActorLifeTests
     }
 
     /// <summary>
-    /// Job 8: a spawned human thinks and carries out its intent each frame, its needs and emotion change,
-    /// and it ages with each calendar day.
+    /// Job 8: a spawned human thinks and carries out its intent each frame, its needs and emotion change
+    /// by the time passed (a think every few frames counts all of them), and it ages with each calendar day.
     /// </summary>
     [Fact]
     public void SpawnedHumanThinksMovesAndAgesWithTheDays()
     {
         World.Start();
         Actor actor = World.Spawn("human", Centre);
+        float fatigue = actor.needs.fatigue;
 
         EngineHost.RunFrames(60);
 
-        Assert.True(actor.needs.fatigue > 0f && actor.needs.boredom > 0f);
+        Assert.InRange(actor.needs.fatigue - fatigue, 0.09f, 0.1001f);
+        Assert.True(actor.needs.boredom > 0f);
         Assert.Equal("Calm", actor.emotion.CurrentEmotion);
         Assert.True(actor.blackboard.TryGet("intent", out AIIntent _));
         Assert.NotEqual(Centre, actor.position);
@@ -134,6 +136,8 @@ public class ActorLifeTests
         egg.AdvanceOneDay();
 
         Assert.False(egg.IsEgg);
+        EngineHost.RunFrame();
+        Assert.Same(egg.asset.sprite, Object.FindObjectOfType<ActorView>().GetComponent<SpriteRenderer>().sprite);
         Assert.True(egg.IsBaby);
         Assert.Equal(10, egg.currentHealth);
         Assert.Equal(2f, egg.currentSpeed);

@@ -128,6 +128,23 @@ public class ActorViewTests
     }
 
     /// <summary>
+    /// A hit squashes the sprite; once the recoil is over it stands at its own size again.
+    /// </summary>
+    [Fact]
+    public void AfterAHitTheSpriteComesBackToItsSize()
+    {
+        World.Start();
+        Calenda.SetTimeScale(0f);
+        Actor actor = World.Spawn("human", new Vector3(50.5f, 50.5f, 0f));
+        ActorView view = Object.FindObjectOfType<ActorView>();
+
+        actor.currentHealth--;
+        EngineHost.RunFrames(30);
+
+        Assert.Equal(actor.sizy.adultSize, Mathf.Abs(view.transform.localScale.x), 4);
+    }
+
+    /// <summary>
     /// The stand-in's MaterialPropertyBlock has no getter, so the "_Color" the view set is read from its store.
     /// </summary>
     static Color Tint(ActorView view)

@@ -23,6 +23,19 @@ public class NationTests
         return NationManager.Instance.FoundNation(founder, "Testland").provinces[0];
     }
 
+    static Vector3Int[] Neighbours(Vector3Int cell)
+    {
+        return new[] { cell + Vector3Int.up, cell + Vector3Int.down, cell + Vector3Int.left, cell + Vector3Int.right };
+    }
+
+    /// <summary>
+    /// The wood a cell's biome costs, or 0 off the map.
+    /// </summary>
+    static int Cost(Vector3Int cell)
+    {
+        return MapBox.instance.GetBiomeAtWorldPosition(NationGrid.Instance.nationTilemap.GetCellCenterWorld(cell))?.expansionCosts.Sum(c => c.amount) ?? 0;
+    }
+
     /// <summary>
     /// Job 11: a human gathers two wood drops and founds a nation: a province owning the claimed
     /// cell, a campfire on it, and the nation in the "Nations" window.
@@ -106,8 +119,8 @@ public class NationTests
     }
 
     /// <summary>
-    /// A province buys its costliest free neighbour with that biome's wood, and claims nothing when
-    /// it cannot pay.
+    /// A province buys its costliest free neighbour with that biome's wood, a cheaper one when that is
+    /// all it can pay for, and claims nothing when it cannot pay.
     /// </summary>
     [Fact]
     public void AProvinceExpandsOnlyWhenItPaysTheNeighbourBiomesWood()
@@ -127,6 +140,15 @@ public class NationTests
         Assert.True(NationGrid.Instance.IsClaimed(added));
         BiomeAsset biome = MapBox.instance.GetBiomeAtWorldPosition(NationGrid.Instance.nationTilemap.GetCellCenterWorld(added));
         Assert.Equal(10 - biome.expansionCosts.Sum(c => c.amount), province.inventory.GetCount(wood));
+
+        Vector3Int site = Enumerable.Range(0, 10000).Select(i => new Vector3Int(i % 100, i / 100, 0))
+            .First(c => Neighbours(c).All(n => Cost(n) > 0) && Neighbours(c).Select(Cost).Distinct().Count() > 1);
+        Actor settler = World.Spawn("human", NationGrid.Instance.nationTilemap.GetCellCenterWorld(site));
+        Province cheap = NationManager.Instance.FoundNation(settler, "Cheapland").provinces[0];
+        cheap.inventory.Add(wood, Neighbours(site).Min(Cost));
+        cheap.TickExpansion(1f);
+        Assert.Equal(2, cheap.claimedTiles.Count);
+        Assert.Equal(0, cheap.inventory.GetCount(wood));
     }
 
     /// <summary>
@@ -153,7 +175,7 @@ public class NationTests
     }
 
     /// <summary>
-    /// Job 12: a human with 5000 gold buys a home at its campfire; the month's planner tick orders a
+    /// Job 12: a human with 5000 gold buys a home, once, at its campfire; the month's planner tick orders a
     /// house for it, a member who became a builder builds it and is paid, and it becomes the buyer's
     /// "home".
     /// </summary>
@@ -162,15 +184,16 @@ public class NationTests
     {
         Province province = Found(out Actor buyer);
         Vector3 fire = province.campfire.gameObject.transform.position;
-        buyer.inventory.Add(Item("gold"), 5000);
+        buyer.inventory.Add(Item("gold"), 10000);
         Calenda.SetTimeScale(10f);
 
-        for (int i = 0; i < 120 && !buyer.blackboard.TryGet("home_pending", out bool _); i++)
+        // Three checks of 10 s: the first buys, the pending home keeps the others from buying again.
+        for (int i = 0; i < 200; i++)
         {
             buyer.position = fire;
             EngineHost.RunFrame();
         }
-        Assert.Equal(0, buyer.inventory.GetCount(Item("gold")));
+        Assert.Equal(5000, buyer.inventory.GetCount(Item("gold")));
 
         Actor builder = null;
         for (int i = 0; i < 20 && builder == null; i++)
@@ -193,5 +216,29 @@ public class NationTests
         Assert.Equal("house", home.asset.id);
         Assert.True(BuildingManager.Instance.TryGetBuilding(home.CellPosition, out BuildingInstance placed));
         Assert.Same(home, placed);
+    }
+
+    /// <summary>
+    /// The builder behaviour that all builders share takes each to an order of its own province, not to
+    /// the one another province's builder was heading for.
+    /// </summary>
+    [Fact]
+    public void ABuilderHeadsForAnOrderOfItsOwnProvince()
+    {
+        Province home = Found(out Actor first);
+        Actor settler = World.Spawn("human", Site + new Vector3(30f, 0f, 0f));
+        Province away = NationManager.Instance.FoundNation(settler, "Farland").provinces[0];
+        foreach (var (province, buyer) in new[] { (home, first), (away, settler) })
+        {
+            province.inventory.Add(Item("wood"), 1);
+            province.cityPlanner.RequestHome(buyer);
+            province.cityPlanner.Tick(0f);
+        }
+        AIBehavior worker = AssetManager.Instance.professions.First(p => p.id == "builder").behaviors[0];
+
+        worker.ProposeIntent(first, 0f);
+        AIIntent? intent = worker.ProposeIntent(settler, 0f);
+
+        Assert.Equal(away.cityPlanner.Orders[0].position, intent.Value.target);
     }
 }

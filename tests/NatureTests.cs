@@ -36,7 +36,8 @@ public class NatureTests
 
     /// <summary>
     /// Job 10: a human with neither profession nor province chops a tree down into its wood drops,
-    /// unpaid; a damaged tree stands, and a felling actor with a province earns 1500 gold.
+    /// unpaid; a damaged tree stands, and a felling actor with a province earns 1500 gold; a felled
+    /// tree is seen falling and fading before it goes.
     /// </summary>
     [Fact]
     public void ChoppingFellsATreeIntoWoodDropsAndPaysOnlyAnActorWithAProvince()
@@ -65,6 +66,10 @@ public class NatureTests
         TreeManager.Instance.DamageTree(other.CellPosition, 1, other, founder);
         Assert.False(TreeManager.Instance._trees.ContainsKey(other.CellPosition));
         Assert.Equal(1500, Count(founder.inventory, "gold"));
+        EngineHost.RunFrame();
+        Assert.False(other.gameObject == null);
+        EngineHost.RunFrames(200);
+        Assert.True(other.gameObject == null);
     }
 
     /// <summary>

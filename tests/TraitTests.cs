@@ -38,8 +38,12 @@ public class TraitTests
         Assert.False(human.HasTrait("megahealth"));
     }
 
+    /// <summary>
+    /// An added trait drops its opposites and their stats; a rebuild from the asset drops the added
+    /// traits' stats with them.
+    /// </summary>
     [Fact]
-    public void AnAddedActorTraitDropsItsOpposites()
+    public void AnAddedActorTraitDropsItsOppositesAndARebuildTheirStats()
     {
         World.Start();
         Actor human = World.Spawn("human", Centre);
@@ -51,6 +55,12 @@ public class TraitTests
 
         Assert.False(human.HasTrait("megahealth"));
         Assert.True(human.HasTrait("frail"));
+        Assert.Equal(50, human.stats.GetInt("health"));
+
+        human.AddTrait(mega);
+        human.RebuildTraits();
+        Assert.Empty(human.traits);
+        Assert.Equal(50, human.stats.GetInt("health"));
     }
 
     [Fact]
@@ -66,6 +76,10 @@ public class TraitTests
         Assert.False(species.HasTrait("adult_age_18"));
         Assert.True(species.HasTrait("color_none"));
         Assert.Equal(new[] { "color_none", "adult_age_3" }, asset.traitIds);
+
+        var both = new Species(new SpeciesBuilder("test_opposites").AddTrait("adult_age_18").AddTrait("adult_age_3").Build());
+        Assert.Single(both.traits);
+        Assert.Single(both.asset.traitIds);
     }
 
     [Fact]
