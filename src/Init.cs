@@ -37,8 +37,8 @@ public class Init : MonoBehaviour
 			return;
 		}
 
-		GameObject morfos = new GameObject("LaunchGuard");					
-		morfos.AddComponent<DankIsGay>();
+		GameObject launchGuard = new GameObject("LaunchGuard");					
+		launchGuard.AddComponent<LaunchGuard>();
 
     }
 }

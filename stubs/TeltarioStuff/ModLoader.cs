@@ -1,5 +1,5 @@
 // Stand-in for the TeltarioStuff mod loader, which no registry serves: it loads no mods and hands on to
-// the "Menu" scene one frame after Start, as the launch guard (DankIsGay) does.
+// the "Menu" scene one frame after Start, as LaunchGuard does.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;

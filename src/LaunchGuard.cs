@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class DankIsGay : MonoBehaviour
+public class LaunchGuard : MonoBehaviour
 {
     bool initialized = false;
 
