@@ -27,7 +27,7 @@ public static class ActorLibrary
         .AddBehavior(new CoreBehavior { AdultOnly = false })     
         .AddBehavior(new ReproduceBehavior { detectionRange = 6f, AdultOnly = true })
         .AddBehavior(new WanderBehavior { roamRadius = 5f, AdultOnly = false })
-        .AddBehavior(new ShitFuckTree { detectionRange = 40f, AdultOnly = true })    
+        .AddBehavior(new ChopTreeBehavior { detectionRange = 40f, AdultOnly = true })    
         .AddBehavior(new NationBehavior { AdultOnly = true })
         .AddBehavior(new CivBehavior { AdultOnly = true })
         .AddBehavior(new ResourceGatherBehavior { detectionRange = 40f, AdultOnly = true })

@@ -10,7 +10,7 @@ public static class ProfessionLibrary
     /// </summary>
     public static void RegisterProfessions()
     {
-        // Needs no behaviour of its own: ShitFuckTree, already on humans, chops for this id.
+        // Needs no behaviour of its own: ChopTreeBehavior, already on humans, chops for this id.
         var LUMBERJACK = new ProfessionBuilder("lumberjack")
         .SetName("Lumberjack")
         .Build();

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Tree chopping for lumberjacks in a province, or for actors that have neither a profession nor a
 /// province.
 /// </summary>
-public class ShitFuckTree : AIBehavior
+public class ChopTreeBehavior : AIBehavior
 {
     public float detectionRange = 4f;
     public float chopRange = 0.5f;
@@ -27,10 +27,9 @@ public class ShitFuckTree : AIBehavior
 
         // A lumberjack profession with no province does not qualify, because the province must be
         // non-null.
-        bool nullOrLumberjackProffesion = (actor.profession == null && actor.province == null) || (actor.province != null && actor.profession?.id == "lumberjack");
-        bool iAmLumberjackOrFinderOfMyLifeThroughChoppingWood = nullOrLumberjackProffesion;
+        bool choppingForLiving = (actor.profession == null && actor.province == null) || (actor.province != null && actor.profession?.id == "lumberjack");
 
-        if (!iAmLumberjackOrFinderOfMyLifeThroughChoppingWood)
+        if (!choppingForLiving)
             return null;
 
         // Skip if exhausted and Freethinker
@@ -72,7 +71,7 @@ public class ShitFuckTree : AIBehavior
 
         // Fatigue slows the chop timer from full speed at 0 down to 40% at 100, so a cooldown of
         // 0.4 takes 1 s at maximum fatigue.
-        float fatigueModifier = Mathf.Lerp(1f, 0.4f, needs.fatigue / 100f);
+        float fatigueModifier = Mathf.Lerp(1f, 0.4f, needs.fatigue / Needs.Max);
         timer += dt * fatigueModifier;
 
         if (timer >= chopCooldown)
@@ -82,7 +81,7 @@ public class ShitFuckTree : AIBehavior
             needs.hunger = Mathf.Max(0f, needs.hunger - 1.5f);
             needs.stress = Mathf.Max(0f, needs.stress - 0.5f);
             // Each chop adds fatigue, capped at 100, which feeds back into the slowdown above.
-            needs.fatigue = Mathf.Min(100f, needs.fatigue + 1f);
+            needs.fatigue = Mathf.Min(Needs.Max, needs.fatigue + 1f);
 
             timer = 0f;
         }
@@ -100,9 +99,9 @@ public class ShitFuckTree : AIBehavior
         return priority;
     }
 
-    void ChopTree(TreeInstance tree, Actor acta)
+    void ChopTree(TreeInstance tree, Actor actor)
     {
         if (tree == null) return;
-        TreeManager.Instance.DamageTree(tree.CellPosition, chopDamage, tree, acta);
+        TreeManager.Instance.DamageTree(tree.CellPosition, chopDamage, tree, actor);
     }
 }
