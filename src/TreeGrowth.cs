@@ -40,7 +40,7 @@ public class TreeManager : MonoBehaviour
 
         // --- TREE PARENT ---
         var go = new GameObject("tree_" + asset.id);
-        var treeComp = go.AddComponent<TreeBALLS>();
+        go.AddComponent<TreeView>();
         // --- MAIN TREE IMAGE ---
         var sr = go.AddComponent<SpriteRenderer>();
         sr.sprite = asset.sprite;
@@ -217,7 +217,7 @@ public class TreeInstance
     public Vector3Int CellPosition;
 
     Coroutine _shakeCoroutine;
-    public TreeBALLS TreeComponent = null;
+    public TreeView TreeComponent = null;
 
     public Actor currentChopper;
 
@@ -225,7 +225,7 @@ public class TreeInstance
     {
         asset = a;
         gameObject = go;
-        TreeComponent = go.GetComponent<TreeBALLS>();
+        TreeComponent = go.GetComponent<TreeView>();
         health = hp;
         Position = go.transform.position;
         CellPosition = cellPos;
@@ -233,7 +233,7 @@ public class TreeInstance
     }
 
     /// <summary>
-    /// A tree whose GameObject has no TreeBALLS makes this a no-op.
+    /// A tree whose GameObject has no TreeView makes this a no-op.
     /// </summary>
     public void Shake()
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class TreeBALLS : MonoBehaviour {
+public class TreeView : MonoBehaviour {
     private Coroutine _shakeCoroutine;
     private Vector3 _originalPos;
 
