@@ -17,7 +17,7 @@ public class Actor
 
 
     public Gender gender;
-    public SizeAsset sizy;
+    public SizeAsset size;
     public Species species;
 
     public float nextAITick;

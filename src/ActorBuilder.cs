@@ -62,9 +62,9 @@ public class ActorBuilder
         return this;
     }
 
-    public ActorBuilder IsBlob(bool balls)
+    public ActorBuilder IsBlob(bool isBlob)
     {
-        _asset.isblobby = balls;
+        _asset.isblobby = isBlob;
         return this;
     }
 

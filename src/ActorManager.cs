@@ -195,7 +195,7 @@ public class ActorManager : MonoBehaviour
         // The size stays null when no SizeAsset matches sizeid.
         SizeAsset size = AssetManager.Instance.sizes.FirstOrDefault(s => s.id == asset.sizeid);
         Gender gender = UnityEngine.Random.value > 0.5f ? Gender.Male : Gender.Female;
-        Actor actor = new Actor(asset, pos, gender, isBaby, isEgg) { sizy = size };
+        Actor actor = new Actor(asset, pos, gender, isBaby, isEgg) { size = size };
 
         if (isBaby)
         {

@@ -24,9 +24,9 @@ public class ActorTraitBuilder
         return this;
     }
 
-    public ActorTraitBuilder SetIcon(Sprite bitchy)
+    public ActorTraitBuilder SetIcon(Sprite icon)
     {
-        _asset.icon = bitchy;
+        _asset.icon = icon;
         return this;
     }
 

@@ -61,9 +61,9 @@ public class ActorView : MonoBehaviour
         ResetHighlight();
 
         // Apply size from actor
-        float scale = actor.IsEgg ? actor.sizy.babySize :
-                         actor.IsBaby ? actor.sizy.babySize :
-                         actor.sizy.adultSize;
+        float scale = actor.IsEgg ? actor.size.babySize :
+                         actor.IsBaby ? actor.size.babySize :
+                         actor.size.adultSize;
 
         transform.localScale = new Vector3(scale, scale, 1f);
 
@@ -122,9 +122,9 @@ public class ActorView : MonoBehaviour
         HandleFlip(delta.x);
 
         // --- update scale ---
-        float scale = actor.IsEgg ? actor.sizy.babySize :
-               actor.IsBaby ? actor.sizy.babySize :
-               actor.sizy.adultSize;
+        float scale = actor.IsEgg ? actor.size.babySize :
+               actor.IsBaby ? actor.size.babySize :
+               actor.size.adultSize;
 
         // X keeps its current sign and size so the flip animation's facing is not reset; only
         // height follows age.
@@ -160,7 +160,7 @@ public class ActorView : MonoBehaviour
 
     private System.Collections.IEnumerator SleepAnimation()
     {
-        float baseScaleVal = actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
+        float baseScaleVal = actor.IsBaby ? actor.size.babySize : actor.size.adultSize;
         // Sign of x preserves the current facing through the sleep pose.
         Vector3 baseScale = new Vector3(Mathf.Sign(transform.localScale.x) * baseScaleVal, baseScaleVal, 1f);
 
@@ -288,7 +288,7 @@ public class ActorView : MonoBehaviour
         float duration = 0.15f;
         float t = 0f;
 
-        float baseScale = actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
+        float baseScale = actor.IsBaby ? actor.size.babySize : actor.size.adultSize;
         Vector3 startScale = transform.localScale;
         int spriteFacing = -1; // sprites face left by default
         Vector3 endScale = new Vector3(baseScale * dir * spriteFacing, baseScale, 1f);
@@ -337,7 +337,7 @@ public class ActorView : MonoBehaviour
         Vector3 target = (Vector3)dir * recoilDistance;
 
         // Calculate desired scale (same logic as idle)
-        float baseScale = actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
+        float baseScale = actor.IsBaby ? actor.size.babySize : actor.size.adultSize;
 
         // X keeps the facing's sign but is taken from the size, so hits never widen the sprite.
         float facing = Mathf.Sign(transform.localScale.x);

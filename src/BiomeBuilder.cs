@@ -49,9 +49,9 @@ public class BiomeBuilder
         return this;
     }
 
-    public BiomeBuilder SetSparse(bool sparsey)
+    public BiomeBuilder SetSparse(bool sparse)
     {
-        b.sparse = sparsey;
+        b.sparse = sparse;
         return this;
     }
 

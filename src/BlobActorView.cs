@@ -35,7 +35,7 @@ public class BlobActorView : ActorView
         _blobulator.BlobColor = _baseColor;
         // Eggs and babies share babySize; the blob starts at 80% of that size while the collider
         // uses the full size.
-        float size = actor.IsEgg ? actor.sizy.babySize : actor.IsBaby ? actor.sizy.babySize : actor.sizy.adultSize;
+        float size = actor.IsEgg ? actor.size.babySize : actor.IsBaby ? actor.size.babySize : actor.size.adultSize;
         _blobulator.BlobStartSize = size * 0.8f;
 
         // Spawn particles

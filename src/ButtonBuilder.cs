@@ -51,9 +51,9 @@ public class ButtonBuilder
     /// <summary>
     /// Replaces any earlier handler instead of adding to it.
     /// </summary>
-    public ButtonBuilder SetFunction(Action TeldariaIsGay)
+    public ButtonBuilder SetFunction(Action onClick)
     {
-        button.onClick = TeldariaIsGay;
+        button.onClick = onClick;
         return this;
     }
 

@@ -108,7 +108,7 @@ public sealed class CityPlanner
             var home = availableBuildings.Find(b => b.category == BuildingCategory.Home);
             if (home == null) continue;
 
-            Vector3 pos = FindShittyPosition(ringRadius: 3f + reservedSpots.Count * 0.3f, spacing: 1.8f);
+            Vector3 pos = FindBuildingSpot(ringRadius: 3f + reservedSpots.Count * 0.3f, spacing: 1.8f);
             constructionOrders.Add(new ConstructionOrder { building = home, position = pos, requester = actor });
         }
 
@@ -131,7 +131,7 @@ public sealed class CityPlanner
             float spacing = BASE_SPACING;
             if (prefab.category == BuildingCategory.Production) spacing += 1.5f;
 
-            Vector3 pos = FindShittyPosition(ring, spacing);
+            Vector3 pos = FindBuildingSpot(ring, spacing);
 
             constructionOrders.Add(new ConstructionOrder { building = prefab, position = pos });
             ring += 1.4f;
@@ -158,7 +158,7 @@ public sealed class CityPlanner
             if (prefab.category == BuildingCategory.Production) spacing += 1.5f;
             if (prefab.category == BuildingCategory.Military) spacing += 2f;
 
-            Vector3 pos = FindShittyPosition(ring, spacing);
+            Vector3 pos = FindBuildingSpot(ring, spacing);
             constructionOrders.Add(new ConstructionOrder { building = prefab, position = pos });
             ring += 1.4f;
         }
@@ -186,7 +186,7 @@ public sealed class CityPlanner
     /// Tries random ring points. If all fail it takes a random point inside the ring even if that
     /// breaks spacing, so it always returns and reserves a spot.
     /// </summary>
-    Vector3 FindShittyPosition(float ringRadius, float spacing)
+    Vector3 FindBuildingSpot(float ringRadius, float spacing)
     {
         // Try up to POSITION_ATTEMPTS times to find an empty spot
         for (int i = 0; i < POSITION_ATTEMPTS; i++)

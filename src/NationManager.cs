@@ -22,13 +22,13 @@ public class NationManager : MonoBehaviour
     private void OnEnable()
     {
         Calenda.OnDayChanged += TickAllProvincesExpansion;
-        Calenda.OnMonthChanged += bitchy;
+        Calenda.OnMonthChanged += TickAllCityPlanners;
     }
 
     private void OnDisable()
     {
         Calenda.OnDayChanged -= TickAllProvincesExpansion;
-        Calenda.OnMonthChanged -= bitchy;
+        Calenda.OnMonthChanged -= TickAllCityPlanners;
     }
 
     private void TickAllProvincesExpansion()
@@ -44,7 +44,7 @@ public class NationManager : MonoBehaviour
             }
         }
     }
-    private void bitchy()
+    private void TickAllCityPlanners()
     {
         foreach (var nation in nations)
         {

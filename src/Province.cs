@@ -41,9 +41,9 @@ public class Province
         expansionTimer = Random.Range(0f, EXPANSION_COOLDOWN);
     }
 
-    public void addActor(Actor bitch)
+    public void addActor(Actor actor)
     {
-        population.Add(bitch);
+        population.Add(actor);
     }
 
     /// <summary>

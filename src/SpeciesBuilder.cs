@@ -22,18 +22,15 @@ public class SpeciesBuilder
         return this;
     }
 
-    /// <summary>
-    /// The id goes into buildingIds, whatever the parameter name says.
-    /// </summary>
-    public SpeciesBuilder AddBuilding(string traitId)
+    public SpeciesBuilder AddBuilding(string buildingId)
     {
-        _asset.buildingIds.Add(traitId);
+        _asset.buildingIds.Add(buildingId);
         return this;
     }
 
-    public SpeciesBuilder SetEras(bool shit)
+    public SpeciesBuilder SetEras(bool hasEras)
     {
-        _asset.hasEras = shit;
+        _asset.hasEras = hasEras;
         return this;
     }
 

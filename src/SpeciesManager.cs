@@ -35,11 +35,11 @@ public class SpeciesManager : MonoBehaviour
 
     public void RegisterActor(Actor actor)
     {
-        string eid = actor.asset.speciesAssetId;
+        string speciesId = actor.asset.speciesAssetId;
         // Actors with no species id keep their current species value.
-        if (string.IsNullOrEmpty(eid)) return;
+        if (string.IsNullOrEmpty(speciesId)) return;
 
-        Species sp = GetOrCreate(eid);
+        Species sp = GetOrCreate(speciesId);
         actor.species = sp;
         sp?.AddActor(actor);
     }

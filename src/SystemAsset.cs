@@ -13,12 +13,12 @@ public class SystemAsset : Asset
     /// <summary>
     /// Hex text read by Color, with or without a leading '#'.
     /// </summary>
-    public string cola = "#000000";
+    public string colorHex = "#000000";
 
     /// <summary>
     /// Parsed again on every read, not cached.
     /// </summary>
-    public Color Color { get { return HexToColor(cola); } }
+    public Color Color { get { return HexToColor(colorHex); } }
 
     private Color HexToColor(string hex)
     {

@@ -33,7 +33,7 @@ public class SystemBuilder
     /// </summary>
     public SystemBuilder SetTheColor(string hex)
     {
-        s.cola = hex;
+        s.colorHex = hex;
         return this;
     }
 

@@ -24,9 +24,9 @@ public class TreeBuilder
         t.sprite = sprite;
         return this;
     }
-    public TreeBuilder SetBigSprite(bool balls)
+    public TreeBuilder SetBigSprite(bool bigSprite)
     {
-        t.bigSprite = balls;
+        t.bigSprite = bigSprite;
         return this;
     }
     public TreeBuilder AddResource(string resourceId, int amount)

@@ -29,14 +29,13 @@ public static class TreeLibrary
             .Build();
         _trees.Add(whirly);
 
-        // The variable is named wispy but the asset id and sprite path are both "wisp".
-        var wispy = new TreeBuilder("wisp")
+        var wisp = new TreeBuilder("wisp")
             .SetHealth(40)
             .SetSprite(Resources.Load<Sprite>("trees/wisp"))
             .SetBigSprite(false)
             .AddResource("wood", 15)
             .Build();
-        _trees.Add(wispy);
+        _trees.Add(wisp);
 
         // The cacti give no resources and use the big sprite, unlike the three wood trees above.
         var cacti1 = new TreeBuilder("cacti1")

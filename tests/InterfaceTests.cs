@@ -141,7 +141,7 @@ public class ActorViewTests
         actor.currentHealth--;
         EngineHost.RunFrames(30);
 
-        Assert.Equal(actor.sizy.adultSize, Mathf.Abs(view.transform.localScale.x), 4);
+        Assert.Equal(actor.size.adultSize, Mathf.Abs(view.transform.localScale.x), 4);
     }
 
     /// <summary>
