@@ -246,7 +246,7 @@ public class Actor
         if (IsDead) return;
         if (IsEgg)
         {
-            eggMonthsRemaining -= (1f / 15f);
+            eggMonthsRemaining -= (1f / Calenda.DaysPerMonth);
 
             if (eggMonthsRemaining <= 0){Hatch();}
 
@@ -274,9 +274,9 @@ public class Actor
         }
 
         // Advance age / growth
-        var months = Calenda.Months.Length * 15;
-        // Age is in years: with 12 calendar months one day adds 1/180 year.
-        Age += 1f / months;
+        var daysPerYear = Calenda.Months.Length * Calenda.DaysPerMonth;
+        // Age is in years: with 8 calendar months one day adds 1/120 year.
+        Age += 1f / daysPerYear;
 
         float adultAge = 18f;
         if (species != null)
@@ -294,7 +294,7 @@ public class Actor
 
         if (IsPregnant)
         {
-            PregnancyMonths += (1f / 15f);
+            PregnancyMonths += (1f / Calenda.DaysPerMonth);
             // 1/15 per day with a 2-month length gives birth after 30 days.
             if (PregnancyMonths >= PregnancyLengthMonths)
                 GiveBirth();
