@@ -32,7 +32,7 @@ public class ActorLifeTests
     }
 
     /// <summary>
-    /// Job 8: a spawned human thinks and carries out its intent each frame, its needs and emotion change
+    /// A spawned human thinks and carries out its intent each frame, its needs and emotion change
     /// by the time passed (a think every few frames counts all of them), and it ages with each calendar day.
     /// </summary>
     [Fact]

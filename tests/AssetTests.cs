@@ -5,7 +5,7 @@ using Xunit;
 public class AssetTests
 {
     /// <summary>
-    /// Job 21: AssetManager registers each library once, however many times the scene is built, and the
+    /// AssetManager registers each library once, however many times the scene is built, and the
     /// builders fill the assets the libraries hold: every id they name is registered.
     /// </summary>
     [Fact]

@@ -23,7 +23,7 @@ public class BehaviorTests
     }
 
     /// <summary>
-    /// Job 14: DefensiveBehavior attacks a threat of another species in range only when wounded, else wanders.
+    /// DefensiveBehavior attacks a threat of another species in range only when wounded, else wanders.
     /// </summary>
     [Fact]
     public void DefensiveActorAttacksAThreatOfAnotherSpeciesWhenWounded()

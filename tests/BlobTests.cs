@@ -12,7 +12,7 @@ public class BlobTests
     }
 
     /// <summary>
-    /// Job 13: a blob at full lust swells for budCooldown seconds, then buds a baby blob beside it,
+    /// A blob at full lust swells for budCooldown seconds, then buds a baby blob beside it,
     /// its lust reset and its bud counted.
     /// </summary>
     [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 public class CalendarTests
 {
     /// <summary>
-    /// Job 4: the 10x button makes days pass ten times as fast and Pause stops them; the toolbar shows the date.
+    /// The 10x button makes days pass ten times as fast and Pause stops them; the toolbar shows the date.
     /// </summary>
     [Fact]
     public void SpeedButtonsChangeHowFastDaysPass()
@@ -51,7 +51,7 @@ public class CalendarTests
 public class GodpowerTests
 {
     /// <summary>
-    /// Job 7: the Human button arms the power, a click spawns a human on the clicked cell, the button again
+    /// The Human button arms the power, a click spawns a human on the clicked cell, the button again
     /// disarms it, and shift held repeats the power every frame.
     /// </summary>
     [Fact]
@@ -95,7 +95,7 @@ public class GodpowerTests
 public class ActorViewTests
 {
     /// <summary>
-    /// Job 15: the pointer on an actor (paused, so it keeps still) shows its tooltip and keeps it yellow
+    /// The pointer on an actor (paused, so it keeps still) shows its tooltip and keeps it yellow
     /// while it stays, leaving resets it, and a click opens the actor window.
     /// </summary>
     [Fact]
@@ -159,7 +159,7 @@ public class ActorViewTests
 public class DebugOverlayTests
 {
     /// <summary>
-    /// Job 16: each living actor gets a window with activity, intent, health and speed, and a needs window.
+    /// Each living actor gets a window with activity, intent, health and speed, and a needs window.
     /// </summary>
     [Fact]
     public void EachLivingActorGetsAnActivityWindowAndANeedsWindow()
@@ -180,7 +180,7 @@ public class DebugOverlayTests
 public class ExitWindowTests
 {
     /// <summary>
-    /// Job 17: Escape opens the exit window, Cancel hides it, and Quit ends the game and clears the presence.
+    /// Escape opens the exit window, Cancel hides it, and Quit ends the game and clears the presence.
     /// </summary>
     [Fact]
     public void EscapeOpensTheExitWindowCancelHidesItAndQuitEndsTheGame()
@@ -209,7 +209,7 @@ public class ExitWindowTests
 public class DiscordTests
 {
     /// <summary>
-    /// Job 18: the presence shows the population, nations, provinces, planet and the active power.
+    /// The presence shows the population, nations, provinces, planet and the active power.
     /// </summary>
     [Fact]
     public void ThePresenceShowsPopulationNationsProvincesPlanetAndPower()

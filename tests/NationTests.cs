@@ -37,7 +37,7 @@ public class NationTests
     }
 
     /// <summary>
-    /// Job 11: a human gathers two wood drops and founds a nation: a province owning the claimed
+    /// A human gathers two wood drops and founds a nation: a province owning the claimed
     /// cell, a campfire on it, and the nation in the "Nations" window.
     /// </summary>
     [Fact]
@@ -175,7 +175,7 @@ public class NationTests
     }
 
     /// <summary>
-    /// Job 12: a human with 5000 gold buys a home, once, at its campfire; the month's planner tick orders a
+    /// A human with 5000 gold buys a home, once, at its campfire; the month's planner tick orders a
     /// house for it, a member who became a builder builds it and is paid, and it becomes the buyer's
     /// "home".
     /// </summary>

@@ -18,7 +18,7 @@ public class NatureTests
     }
 
     /// <summary>
-    /// Job 10: Nature grows no tree before the first day, and trees on the map's cells when a day passes.
+    /// Nature grows no tree before the first day, and trees on the map's cells when a day passes.
     /// </summary>
     [Fact]
     public void NatureGrowsTreesOnTheMapWhenADayPasses()
@@ -35,7 +35,7 @@ public class NatureTests
     }
 
     /// <summary>
-    /// Job 10: a human with neither profession nor province chops a tree down into its wood drops,
+    /// A human with neither profession nor province chops a tree down into its wood drops,
     /// unpaid; a damaged tree stands, and a felling actor with a province earns 1500 gold; a felled
     /// tree is seen falling and fading before it goes.
     /// </summary>
@@ -73,7 +73,7 @@ public class NatureTests
     }
 
     /// <summary>
-    /// Job 20: BuildingManager keeps one building a cell, finds it and removes it.
+    /// BuildingManager keeps one building a cell, finds it and removes it.
     /// </summary>
     [Fact]
     public void BuildingManagerPlacesOneBuildingACellFindsAndRemovesIt()

@@ -5,7 +5,7 @@ using Xunit;
 public class StartTests
 {
     /// <summary>
-    /// Job 1: the start as a player runs it, through the launch guard and through the mod loader.
+    /// The start as a player runs it, through the launch guard and through the mod loader.
     /// </summary>
     [Theory]
     [InlineData("-launcher", "[ActorManager]")]

@@ -8,7 +8,7 @@ public class TraitTests
     static readonly Vector3 Centre = new Vector3(50f, 50f, 0f);
 
     /// <summary>
-    /// Job 9: a spawned human is named from the "human" template (an actor without one is "UNKNOWN"), and a
+    /// A spawned human is named from the "human" template (an actor without one is "UNKNOWN"), and a
     /// trait added to it changes its own stats only, until it is removed.
     /// </summary>
     [Fact]
