@@ -334,7 +334,7 @@ public class ActorView : MonoBehaviour
         float t = 0f;
         // Offset is relative to actor position, so each recoil starts from zero offset.
         Vector3 start = Vector3.zero; // always from the same visual baseline
-        Vector3 target = (Vector3)dir * recoilDistance;
+        Vector3 target = dir * recoilDistance;
 
         // Calculate desired scale (same logic as idle)
         float baseScale = actor.IsBaby ? actor.size.babySize : actor.size.adultSize;
